@@ -44,10 +44,10 @@ public static class Program
 		var crib = ui("Crib", true, typeof(Image), typeof(Pendulum), typeof(SwitchBaby));
 		var bar = ui("Bar", true, typeof(Image));
 		var debugText = ui("DebugText", true, typeof(Text));
-		var sleeping = ui("Sleeping", false);
-		var crying = ui("Crying", false, typeof(Shake));
-		var music = ui("Music", false);
-		var goodNight = ui("GoodNight", false);
+		var sleeping = ui("Sleeping", false, typeof(ScaleSizeAnim));
+		var crying = ui("Crying", false, typeof(Shake), typeof(TearsAnimation));
+		var music = ui("Music", false, typeof(SineWaveCreator));
+		var goodNight = ui("GoodNight", false, typeof(ScaleSizeAnim));
 		var sprites = new[] { "crib1", "crib2", "crib3" }.Select(n => new Sprite { name = n }).ToArray();
 
 		var main = game.GetComponent<AccelerometerInput>();
@@ -80,6 +80,28 @@ public static class Program
 		switchBaby.timeToMove = 1;
 		switchBaby._mainGame = main;
 		switchBaby.goodNightMessage = goodNight;
+
+		main._shake.shakeVector = new Vector3(0.1f, 0.1f, 0);
+		main._shake.speed = 0.5f;
+		var tears = crying.GetComponent<TearsAnimation>();
+		tears.speed = 0.3f;
+		tears.tears = new[] { 1, 2, 3 }.Select(n => ui("Tear" + n, false, typeof(Image), typeof(ScaleSizeAnim))).ToArray();
+		foreach (var tear in tears.tears)
+		{
+			tear.transform.parent = crying.transform;
+			var fade = tear.GetComponent<ScaleSizeAnim>();
+			fade.shouldChangeAPlha = true;
+			fade.sprite = tear.GetComponent<Image>();
+			fade.playOnstart = false;
+		}
+		var pulse = sleeping.GetComponent<ScaleSizeAnim>();
+		pulse.isAttachedWithTarget = pulse.shouldRepeat = true;
+		pulse.scaleVectorUp = new Vector3(1.2f, 1.2f, 1);
+		pulse.scaleVectorDown = new Vector3(1, 1, 1);
+		var pop = goodNight.GetComponent<ScaleSizeAnim>();
+		pop.isAttachedWithTarget = true;
+		pop.scaleVectorUp = new Vector3(1, 1, 1);
+		goodNight.transform.localScale = new Vector3(0, 0, 1);
 	}
 
 	public static void run(string line)

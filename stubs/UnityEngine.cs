@@ -24,14 +24,6 @@ namespace UnityEngine
 	{
 		public float x, y, z, w;
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
-			a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y, a.w * b.y - a.x * b.z + a.y * b.w + a.z * b.x,
-			a.w * b.z + a.x * b.y - a.y * b.x + a.z * b.w, a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-		internal static Quaternion axis(float x, float y, float z, float degrees)
-		{
-			float s = (float)Math.Sin(degrees * Math.PI / 360);
-			return new Quaternion(x * s, y * s, z * s, (float)Math.Cos(degrees * Math.PI / 360));
-		}
 	}
 
 	public struct Color
@@ -152,8 +144,12 @@ namespace UnityEngine
 		public Transform parent;
 		public Vector3 position, localScale = new Vector3(1, 1, 1);
 		public Quaternion localRotation = new Quaternion(0, 0, 0, 1);
-		// Unity's order of Euler angles: z, then x, then y.
-		public void Rotate(Vector3 e) => localRotation = localRotation * Quaternion.axis(0, 1, 0, e.y) * Quaternion.axis(1, 0, 0, e.x) * Quaternion.axis(0, 0, 1, e.z);
+		// Turns about z, the only axis that src/ turns about.
+		public void Rotate(Vector3 e)
+		{
+			float s = (float)Math.Sin(e.z * Math.PI / 360), c = (float)Math.Cos(e.z * Math.PI / 360), z = localRotation.z, w = localRotation.w;
+			localRotation = new Quaternion(0, 0, w * s + z * c, w * c - z * s);
+		}
 	}
 
 	public class RectTransform : Transform { }
@@ -237,7 +233,7 @@ namespace UnityEngine
 		{
 			foreach (var o in objects.ToArray())
 				if (objects.Contains(o) && o.activeInHierarchy)
-					foreach (var b in o.components.OfType<MonoBehaviour>())
+					foreach (var b in o.components.OfType<MonoBehaviour>().ToList())
 						action(b);
 		}
 

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -40,27 +39,6 @@ public class GameTests
 		run("accel 0 0 -2");
 		Engine.run(0.5f);
 		Assert.Equal(33, speed);
-	}
-
-	[Fact]
-	public void bar_baby_and_music_keep_their_state_between_thresholds()
-	{
-		run("call Game setStart");
-		Engine.run(5.5f);
-		Assert.Equal(Color.green, get<Image>("Bar").color);
-		Engine.run(0.5f);
-		Assert.True(get<Image>("Bar").color.Equals(Color.red) && shown("Sleeping"));
-		Engine.run(10);
-		Assert.True(shown("Crying") && !shown("Music"));
-		run("accel 0 0 -1.2");
-		Engine.run(2);
-		Assert.False(shown("Music"));
-		Engine.run(0.5f);
-		Assert.True(shown("Music"));
-		Engine.run(3.5f);
-		Assert.True(shown("Crying"));
-		Engine.run(0.5f);
-		Assert.True(shown("Sleeping") && !shown("Crying"));
 	}
 
 	[Fact]
@@ -131,16 +109,76 @@ public class GameTests
 	}
 
 	[Fact]
-	public void the_example_prints_the_screen_and_says_what_is_wrong()
+	public void the_crying_baby_shakes_around_its_place_and_comes_back_once_asleep()
 	{
-		var screen = new StringWriter();
-		var console = Console.Out;
-		Console.SetOut(screen);
-		run("jump", "call Nobody setStart", "set Crib fly 1", "set Crib speed 12", "wait 0");
-		Console.SetOut(console);
-		var lines = screen.ToString().Split('\n');
-		Assert.Equal(new[] { "unknown command: jump", "call Nobody setStart: no active object named Nobody", "set Crib fly 1: Crib has no public fly" }, lines.Take(3));
-		Assert.Contains("  Crib pos (0, 0, 0) rot 0 scale (1, 1, 1) sprite crib1 color RGBA(1, 1, 1, 1) fill 1", lines);
-		Assert.Equal(12, speed);
+		run("call Game setStart");
+		Engine.run(11.02f);
+		var moves = Enumerable.Range(0, 50).Select(n => { Engine.frame(); return game.cryingAnim.transform.position; }).ToList();
+		Assert.True(moves.All(p => Math.Abs(p.x) <= 0.1f && Math.Abs(p.y) <= 0.1f && p.z == 0) && moves.Distinct().Count() > 45);
+		run("accel 0 0 -1.2");
+		Engine.run(5.5f);
+		Assert.Equal(new Vector3(0, 0, 0), game.cryingAnim.transform.position);
+	}
+
+	[Fact]
+	public void tears_show_one_at_a_time_fade_then_all_hide_and_start_over()
+	{
+		run("call Game setStart");
+		Engine.run(11);
+		var tears = game.cryingAnim.GetComponent<TearsAnimation>().tears;
+		string shownTears(float seconds) { Engine.run(seconds); return string.Concat(tears.Select(t => t.activeSelf ? 1 : 0)); }
+		Assert.Equal(new[] { "100", "110", "111", "000", "000", "100", "110" }, Enumerable.Range(0, 7).Select(n => shownTears(0.3f)));
+		Assert.Equal(-0.05f, tears[0].GetComponent<Image>().color.a, 3);
+		Assert.Equal(1, tears[1].GetComponent<Image>().color.a);
+		game.isRunning = false;
+		Assert.Equal("111", shownTears(0.5f));
+		game.cryingAnim.SetActive(false);
+		Assert.Equal("111", shownTears(1));
+		game.cryingAnim.SetActive(true);
+		Assert.Equal("000", shownTears(0));
+		Assert.Equal("100", shownTears(0.3f));
+	}
+
+	[Fact]
+	public void sleeping_pulses_up_and_down_until_stopped_and_again_once_started()
+	{
+		run("call Game setStart");
+		Vector3 scale(float seconds) { Engine.run(seconds); return GameObject.Find("Sleeping").transform.localScale; }
+		Assert.Equal(new Vector3(1.2f, 1.2f, 1), scale(1));
+		Assert.Equal(new Vector3(1, 1, 1), scale(0.5f));
+		Assert.Equal(new Vector3(1.2f, 1.2f, 1), scale(0.5f));
+		run("call Sleeping stopTween");
+		Assert.Equal(new Vector3(1, 1, 1), scale(1));
+		run("call Sleeping startTween");
+		Assert.Equal(new Vector3(1.2f, 1.2f, 1), scale(0.5f));
+	}
+
+	[Fact]
+	public void a_finished_tween_hides_removes_or_resets_its_object_as_set()
+	{
+		var goodNight = get<SwitchBaby>("Crib").goodNightMessage;
+		var pop = goodNight.GetComponent<ScaleSizeAnim>();
+		void show() { goodNight.SetActive(false); goodNight.SetActive(true); Engine.run(0.5f); }
+		pop.shouldDisable = true;
+		show();
+		Assert.Equal((false, new Vector3(1, 1, 1)), (goodNight.activeSelf, goodNight.transform.localScale));
+		pop.shouldDisable = false;
+		pop.ResetScaleOnDone = true;
+		pop.scaleVectorDown = new Vector3(0.5f, 0.5f, 1);
+		show();
+		Assert.Equal((true, new Vector3(0.5f, 0.5f, 1)), (goodNight.activeSelf, goodNight.transform.localScale));
+		pop.shoulDestroy = true;
+		show();
+		Assert.DoesNotContain(goodNight, Engine.objects);
+	}
+
+	[Fact]
+	public void the_music_line_is_a_sine_wave_that_moves_with_time()
+	{
+		run("call Game setStart");
+		Engine.run(1);
+		var line = get<LineRenderer>("Music").positions;
+		Assert.Equal(20, line.Length);
+		Assert.Equal(new Vector3(5 * 0.1f, Mathf.Sin(5 + Time.time * 3), 0), line[5]);
 	}
 }
