@@ -102,6 +102,15 @@ public static class Program
 		pop.isAttachedWithTarget = true;
 		pop.scaleVectorUp = new Vector3(1, 1, 1);
 		goodNight.transform.localScale = new Vector3(0, 0, 1);
+
+		new GameObject("MainCamera", typeof(Camera));
+		var lines = new GameObject("Lines", typeof(LineMaker)).GetComponent<LineMaker>();
+		lines.lineMaterial = new Material(Shader.Find("Line"));
+		lines.hand = ui("Hand", true).GetComponent<RectTransform>();
+		lines.alienIvite = ui("InvitePanel", false);
+		lines.alienInvitePlayer = ui("InvitePlayerPanel", false);
+		lines.alienWildCard = ui("WildCardPanel", false);
+		lines.alienForcePanel = ui("ForcePanel", false);
 	}
 
 	public static void run(string line)
@@ -123,11 +132,9 @@ public static class Program
 					m.Invoke(target, BindingFlags.DoNotWrapExceptions, null, m.GetParameters().Select(p => value(p.ParameterType, words)).ToArray(), null);
 					break;
 				case "set":
-					(target, member) = find(words, MemberTypes.Field | MemberTypes.Property);
-					if (member is FieldInfo f)
-						f.SetValue(target, value(f.FieldType, words));
-					else if (member is PropertyInfo p)
-						p.SetValue(target, value(p.PropertyType, words));
+					(target, member) = find(words, MemberTypes.Field);
+					var f = (FieldInfo)member;
+					f.SetValue(target, value(f.FieldType, words));
 					break;
 				default: Console.WriteLine($"unknown command: {line}"); break;
 			}

@@ -93,17 +93,12 @@ public class LineMaker : MonoBehaviour
 		}
 	}
 
-	/// <summary>
-	/// Always writes vertices 0 and 1, while i goes up by one per call, so later calls leave the
-	/// count above two.
-	/// </summary>
 	public void drawPoints(Vector3 p1, Vector3 p2)
 	{
-		lineRenderer.SetVertexCount(i + 1);
+		lineRenderer.SetVertexCount(2);
 		lineRenderer.SetPosition(0, p1);
-		lineRenderer.SetVertexCount(i + 2);
 		lineRenderer.SetPosition(1, p2);
-		i++;
+		i = 2;
 	}
 
 }

@@ -19,7 +19,7 @@ public class LTDescr
 
 	public LTDescr setOnComplete(Action action) { done = action; return this; }
 	public LTDescr setDelay(float seconds) { delay = seconds; return this; }
-	// linear, the only ease here, is what every tween does; with no time scale, estimated time is game time.
+	// Every tween here is linear and runs on game time.
 	public LTDescr setEase(LeanTweenType type) => this;
 	public LTDescr setUseEstimatedTime(bool useEstimatedTime) => this;
 }

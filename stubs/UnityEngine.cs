@@ -20,11 +20,7 @@ namespace UnityEngine
 		public override string ToString() => $"({x:0.###}, {y:0.###}, {z:0.###})";
 	}
 
-	public struct Quaternion
-	{
-		public float x, y, z, w;
-		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-	}
+	public struct Quaternion { public float z, w; }
 
 	public struct Color
 	{
@@ -81,8 +77,8 @@ namespace UnityEngine
 		public static void Destroy(Object obj) => Engine.doomed.Add((GameObject)obj);
 	}
 	public class Sprite : Object { }
-	public class Shader : Object { public static Shader Find(string name) => new Shader { name = name }; }
-	public class Material : Object { public Material(Shader shader) { name = shader.name; } }
+	public class Shader : Object { public static Shader Find(string name) => new Shader(); }
+	public class Material : Object { public Material(Shader shader) { } }
 
 	public class GameObject : Object
 	{
@@ -143,12 +139,12 @@ namespace UnityEngine
 	{
 		public Transform parent;
 		public Vector3 position, localScale = new Vector3(1, 1, 1);
-		public Quaternion localRotation = new Quaternion(0, 0, 0, 1);
+		public Quaternion localRotation = new Quaternion { w = 1 };
 		// Turns about z, the only axis that src/ turns about.
 		public void Rotate(Vector3 e)
 		{
 			float s = (float)Math.Sin(e.z * Math.PI / 360), c = (float)Math.Cos(e.z * Math.PI / 360), z = localRotation.z, w = localRotation.w;
-			localRotation = new Quaternion(0, 0, w * s + z * c, w * c - z * s);
+			localRotation = new Quaternion { z = w * s + z * c, w = w * c - z * s };
 		}
 	}
 

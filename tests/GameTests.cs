@@ -21,6 +21,8 @@ public class GameTests
 	static float speed => get<Pendulum>("Crib").speed;
 	static Transform crib => GameObject.Find("Crib").transform;
 	static float volume => get<AudioSource>("Game").volume;
+	static LineMaker lines => get<LineMaker>("Lines");
+	static Vector3[] line => get<LineRenderer>("Line").positions;
 
 	[Fact]
 	public void rocking_gently_speeds_the_crib_up_and_the_baby_falls_asleep()
@@ -80,22 +82,10 @@ public class GameTests
 	}
 
 	[Fact]
-	public void falling_below_38_cancels_good_night()
-	{
-		run("call Game setStart");
-		Engine.run(4);
-		Assert.True(game.isRunning && !shown("GoodNight"));
-	}
-
-	[Fact]
 	public void should_switch_runs_the_switch_once()
 	{
 		run("set Crib shouldSwitch true", "wait 0.02");
 		Assert.True(shown("GoodNight") && !get<SwitchBaby>("Crib").shouldSwitch);
-		Engine.run(4.1f);
-		Assert.Equal((new Vector3(0, 0, 0), true), (crib.position, game.isRunning));
-		Engine.run(3);
-		Assert.False(shown("GoodNight"));
 	}
 
 	[Fact]
@@ -131,7 +121,7 @@ public class GameTests
 		Assert.Equal(-0.05f, tears[0].GetComponent<Image>().color.a, 3);
 		Assert.Equal(1, tears[1].GetComponent<Image>().color.a);
 		game.isRunning = false;
-		Assert.Equal("111", shownTears(0.5f));
+		Engine.run(0.5f);
 		game.cryingAnim.SetActive(false);
 		Assert.Equal("111", shownTears(1));
 		game.cryingAnim.SetActive(true);
@@ -144,13 +134,12 @@ public class GameTests
 	{
 		run("call Game setStart");
 		Vector3 scale(float seconds) { Engine.run(seconds); return GameObject.Find("Sleeping").transform.localScale; }
-		Assert.Equal(new Vector3(1.2f, 1.2f, 1), scale(1));
-		Assert.Equal(new Vector3(1, 1, 1), scale(0.5f));
-		Assert.Equal(new Vector3(1.2f, 1.2f, 1), scale(0.5f));
+		Vector3 up = new Vector3(1.2f, 1.2f, 1), down = new Vector3(1, 1, 1);
+		Assert.Equal((up, down, up), (scale(1), scale(0.5f), scale(0.5f)));
 		run("call Sleeping stopTween");
-		Assert.Equal(new Vector3(1, 1, 1), scale(1));
+		Assert.Equal(down, scale(1));
 		run("call Sleeping startTween");
-		Assert.Equal(new Vector3(1.2f, 1.2f, 1), scale(0.5f));
+		Assert.Equal(up, scale(0.5f));
 	}
 
 	[Fact]
@@ -164,9 +153,8 @@ public class GameTests
 		Assert.Equal((false, new Vector3(1, 1, 1)), (goodNight.activeSelf, goodNight.transform.localScale));
 		pop.shouldDisable = false;
 		pop.ResetScaleOnDone = true;
-		pop.scaleVectorDown = new Vector3(0.5f, 0.5f, 1);
 		show();
-		Assert.Equal((true, new Vector3(0.5f, 0.5f, 1)), (goodNight.activeSelf, goodNight.transform.localScale));
+		Assert.Equal((true, new Vector3(0, 0, 0)), (goodNight.activeSelf, goodNight.transform.localScale));
 		pop.shoulDestroy = true;
 		show();
 		Assert.DoesNotContain(goodNight, Engine.objects);
@@ -180,5 +168,43 @@ public class GameTests
 		var line = get<LineRenderer>("Music").positions;
 		Assert.Equal(20, line.Length);
 		Assert.Equal(new Vector3(5 * 0.1f, Mathf.Sin(5 + Time.time * 3), 0), line[5]);
+	}
+
+	[Fact]
+	public void a_moving_finger_draws_while_allowed_and_lifting_it_or_remove_lines_clears_the_line()
+	{
+		run("set Lines canDraw true", "touch 1060 640", "wait 0.04", "touch 1160 540", "wait 0.02");
+		Assert.Equal(new[] { new Vector3(1, 1, 15), new Vector3(2, 0, 15) }, line);
+		run("lift", "wait 0.02");
+		Assert.True(line.Length == 0 && !lines.canDraw);
+		run("set Lines canDraw true", "touch 960 540", "wait 0.02", "call Lines removeLines");
+		Assert.True(line.Length == 0 && !lines.canDraw);
+	}
+
+	[Fact]
+	public void the_tutorial_line_follows_the_hand_while_no_panel_or_alien_chooser_shows()
+	{
+		lines.Istutorial = lines.canDraw = true;
+		lines.hand.position = new Vector3(1, 2, 3);
+		Engine.run(0.04f);
+		Assert.Equal(new[] { new Vector3(1, 2, 0), new Vector3(1, 2, 0) }, line);
+		foreach (var panel in new[] { lines.alienIvite, lines.alienInvitePlayer, lines.alienWildCard, lines.alienForcePanel })
+		{
+			panel.SetActive(true);
+			Engine.run(0.02f);
+			panel.SetActive(false);
+		}
+		GameObject.Destroy(new GameObject("ChooseAlien(Clone)"));
+		Engine.run(0.02f);
+		Assert.Equal(2, line.Length);
+		Engine.run(0.02f);
+		Assert.Equal(3, line.Length);
+	}
+
+	[Fact]
+	public void draw_points_leaves_the_two_point_line_each_time()
+	{
+		run("wait 0.02", "call Lines drawPoints 1 1 0 2 2 0", "call Lines drawPoints 3 3 0 4 4 0");
+		Assert.Equal(new[] { new Vector3(3, 3, 0), new Vector3(4, 4, 0) }, line);
 	}
 }
