@@ -52,8 +52,8 @@ public class LineMaker : MonoBehaviour
 		if (Istutorial && canDraw && !alienIvite.activeSelf && !alienInvitePlayer.activeSelf && !alienWildCard.activeSelf && !alienForcePanel.activeSelf)
 		{
 			// Stops drawing while an object with this name exists in the scene.
-			GameObject cam = GameObject.Find("ChooseAlien(Clone)"); 
-			if (cam != null)
+			GameObject chooseAlien = GameObject.Find("ChooseAlien(Clone)"); 
+			if (chooseAlien != null)
 			{
 				
 				return;
