@@ -49,7 +49,7 @@ public class AccelerometerInput : MonoBehaviour {
 
 		// Maps speed onto the bar's 0..1 fill, assuming 40 is full; e.g. speed 20 fills half the
 		// bar.
-		_bar.fillAmount = (_pendulumn.speed) / 40f;
+		_bar.fillAmount = _pendulumn.speed / 40f;
 
 		// Arms the good-night countdown at 39 and cancels it only below 38, so small wobbles near
 		// the top do not restart it.

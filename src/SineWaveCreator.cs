@@ -32,7 +32,7 @@ public class SineWaveCreator : MonoBehaviour
 		{	
 			// The phase moves with Time.time times speed, so the wave scrolls; the points are 0.1
 			// apart along x.
-			Vector3 pos = new Vector3(i*0.1f, Mathf.Sin((i + Time.time*speed)),0);
+			Vector3 pos = new Vector3(i*0.1f, Mathf.Sin(i + Time.time*speed),0);
 			lineRenderer.SetPosition(i, pos);
 
 		}
